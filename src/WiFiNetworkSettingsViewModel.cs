@@ -866,7 +866,7 @@ namespace InstallerViewModel
             _othersEnterpriseSavedData =
                  new Dictionary<string, string>
                               {
-                                  {Constants.EnterpriseUserName, BNCDataProvider.EnterpriseOUserName},
+                                  {Constants.EnterpriseUserName, BNCDataProvider.EnterpriseUserName},
                                   {Constants.EnterpriseAuthenticationTypeSelected, BNCDataProvider.EnterpriseAuthenticationType},
                                   {Constants.EnterpriseSecurityTypeSelected, BNCDataProvider.OtherEnterpriseSecurity},
                                   {Constants.TxtOEnterpriseNWName, BNCDataProvider.OtherEnterpriseSSID}
