@@ -69,7 +69,7 @@ namespace InstallerViewModel.Tests
         }
 
         [Fact]
-        public void SettingUpPrinter_DeviceFailure_ShowsTheConnectionErrorScreen()
+        public void SettingUpPrinter_DeviceFailure_ShowsTheConnectionErrorScreenUntilItWorksAgain()
         {
             UsePrinter("printer", "stopsAnsweringIn", "AddPrinterFlow");
             Assert.Equal("Syranex H300", new SelectYourPrinterModelViewModel(Root) {PrinterSelected = "Syranex H300"}.PrinterSelected);
@@ -79,6 +79,11 @@ namespace InstallerViewModel.Tests
             Assert.Equal(Visibility.Visible, Root.ErrorViewVisibility);
             Assert.Equal("Connection_Error_Header", Error.ErrorSubLine);
             Assert.DoesNotContain(PrintSystem.Printers, printer => printer.Name == "Syranex H300");
+
+            UsePrinter();
+            Run(() => new SettingUpPrinterViewModel(Root, Error));
+            Assert.Equal(Visibility.Collapsed, Root.ErrorViewVisibility);
+            Assert.Contains(PrintSystem.Printers, printer => printer.Name == "Syranex H300");
         }
 
         [Fact]
