@@ -246,6 +246,10 @@ namespace InstallerViewModel
             ErrorMessageLine1 = "USB_Error_Message1";
             ErrorMessageLine2 = "USB_Error_Message2";
             ErrorMessageLine3 = "Click_Back_To_Try_Again";
+            ErrorMessage2Visibility = Visibility.Visible;
+            ErrorMessage2ImageVisibility = Visibility.Visible;
+            ErrorMessage3Visibility = Visibility.Visible;
+            ErrorMessage3ImageVisibility = Visibility.Visible;
             CurrentViewName = Constants.SystemCheckView;
             NextViewName =Constants.SystemCheckView;
             // Reset before the check, so a note left by an earlier screen never shows on Windows 7
@@ -301,6 +305,8 @@ namespace InstallerViewModel
             ErrorSubLine = "Ethernet_ErrorA_Header";
             ErrorMessageLine1 = "Ethernet_ErrorA_Message1";
             ErrorMessageLine2 = "Click_Back_To_Try_Again";
+            ErrorMessage2Visibility = Visibility.Visible;
+            ErrorMessage2ImageVisibility = Visibility.Visible;
             ErrorMessage3Visibility = Visibility.Collapsed;
             ErrorMessage3ImageVisibility = Visibility.Collapsed;
             CurrentViewName = Constants.VerifyingConnectionView;

@@ -87,8 +87,8 @@ namespace InstallerViewModel
 
             set
             {
-                _installerRootViewModel.IsCancelVisible = _isCancelButtonEnable;
                 _isCancelButtonEnable = value;
+                _installerRootViewModel.IsCancelVisible = _isCancelButtonEnable;
                 NotifyPropertyChanged("IsCancelEnabled");
             }
         }

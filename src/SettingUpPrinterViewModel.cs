@@ -59,8 +59,8 @@ namespace InstallerViewModel
 
             _installerRootFooterViewModel = new InstallerRootFooterViewModel(_installerRootViewModel);
             _errorViewModel = errorViewModel;
-            // These button states hold until the worker completes, and then the second flag is
-            // switched on.
+            // These button states hold until the worker completes its steps, and then the second
+            // flag is switched on.
             _installerRootFooterViewModel.EnableDisableButtons(false, false, true);
             // StartProcess always replaces this through its out parameter. A readonly field can be
             // passed as out only inside the constructor.
@@ -287,9 +287,9 @@ namespace InstallerViewModel
             }
             catch (Exception ex)
             {
-                // Exceptions are logged here, so RunWorkerCompleted sees no Error and runs the
-                // same finish steps.
+                // Exceptions are logged here, then passed on to RunWorkerCompleted as its Error.
                 BNCLog.WriteErrorLog(ex);
+                throw;
             }
         }
 
@@ -314,7 +314,9 @@ namespace InstallerViewModel
         /// <param name="e">Event Data With Progress Bar Value</param>
         private void WorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Runs after success, cancellation and error alike.
+            // Runs after success, cancellation and error alike; only success finishes the bar.
+            if (e.Cancelled || e.Error != null)
+                return;
             FinishProgressBar();
             _installerRootFooterViewModel.EnableDisableButtons(false, true, true);
         }

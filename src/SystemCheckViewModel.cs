@@ -397,9 +397,9 @@ namespace InstallerViewModel
             }
             catch (Exception ex)
             {
-                // Exceptions are logged here, so RunWorkerCompleted sees no Error and still runs
-                // FinishProgressBar.
+                // Exceptions are logged here, then passed on to RunWorkerCompleted as its Error.
                 BNCLog.WriteErrorLog(ex);
+                throw;
             }
         }
 
@@ -411,7 +411,10 @@ namespace InstallerViewModel
         /// <param name="e">Event Data with Progress Value</param>
         private void WorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {            
-            // Runs after success, cancellation and error alike.
+            // Runs after success, cancellation and error alike; only a check that ran to its
+            // end finishes the bar.
+            if (e.Cancelled || e.Error != null)
+                return;
             FinishProgressBar();
         }
 

@@ -292,7 +292,8 @@ namespace InstallerViewModel
         #region Private Methods
         /// <summary>
         /// Runs on the worker thread. e.Argument must be a ProgressProcessModel that enumerates
-        /// ints; a wrong type or null throws inside the try and is only logged.
+        /// ints; a wrong type or null throws inside the try, is logged and ends the run as its
+        /// Error.
         /// </summary>
         private void WorkerDoWork(object sender, DoWorkEventArgs e)
         {
@@ -380,8 +381,8 @@ namespace InstallerViewModel
                         ProgressStatusMessage = ProgressProcessModel.CurrentStatus;
 
                         // Exact, case-sensitive matches, checked after this step's percentage is
-                        // reported. Each match leaves the loop without setting e.Cancel, so the
-                        // step is not recorded in progress and RunWorkerCompleted still runs
+                        // reported. Each match sets e.Cancel and leaves the loop, so the step is
+                        // not recorded in progress and RunWorkerCompleted does not run
                         // FinishProgressBar.
                         if (_progressStatusMessage == "Unable_To_Establish_Connection")
                         {
@@ -396,6 +397,7 @@ namespace InstallerViewModel
                             _installerRootViewModel.VisibilityOfViews(
                                 System.Windows.Visibility.Collapsed, System.Windows.Visibility.Visible);
                             _errorViewModel.DisplayUnableToEstablishConnectionErrorAScreen();
+                            e.Cancel = true;
                             break;
                         }
                         else if (_progressStatusMessage == Constants.UnableToAcquireNetworkAddress)
@@ -411,6 +413,7 @@ namespace InstallerViewModel
                             _installerRootViewModel.VisibilityOfViews(
                                 System.Windows.Visibility.Collapsed, System.Windows.Visibility.Visible);
                             _errorViewModel.AquireNWAdressErrorScreen();
+                            e.Cancel = true;
                             break;
                         }
                         else if (_progressStatusMessage == "Ethernet_ErrorA_Header")
@@ -426,6 +429,7 @@ namespace InstallerViewModel
                             _installerRootViewModel.VisibilityOfViews(
                                 System.Windows.Visibility.Collapsed, System.Windows.Visibility.Visible);
                              _errorViewModel.DisplayEthernetErrorAScreen();
+                            e.Cancel = true;
                              break;
                         }
                         else if (_progressStatusMessage == "Enterprise_Passkey_Failure")
@@ -441,6 +445,7 @@ namespace InstallerViewModel
                             _installerRootViewModel.VisibilityOfViews(
                                 System.Windows.Visibility.Collapsed, System.Windows.Visibility.Visible);
                             _errorViewModel.DisplayWiFiErrorBScreen();
+                            e.Cancel = true;
                             break;
                         }
                     }
@@ -453,9 +458,9 @@ namespace InstallerViewModel
             }
             catch (Exception exception)
             {
-                // The exception is swallowed, so RunWorkerCompleted receives no Error and finishes
-                // the same way as a successful run.
+                // The exception is logged, then passed on to RunWorkerCompleted as its Error.
                 BNCLog.WriteErrorLog(exception);
+                throw;
             }
         }
 
@@ -466,10 +471,13 @@ namespace InstallerViewModel
 
         /// <summary>
         /// Raised on the starting thread after every exit from WorkerDoWork, whether it finished,
-        /// broke on an error or status, was cancelled or threw.
+        /// broke on an error or status, was cancelled or threw. Only a finished check shows
+        /// success.
         /// </summary>
         private void WorkerRunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Cancelled || e.Error != null)
+                return;
             FinishProgressBar();
             _installerRootFooterViewModel.EnableDisableButtons(false, true, true);
         }

@@ -1045,8 +1045,9 @@ namespace InstallerViewModel
         /// </summary>
         private void ValidationForPersonalNetworkData()
         {
-            // Only these three authentication types are validated here. For any other selected
-            // type, the footer state is left unchanged.
+            // Three types read their own list; the others read theirs from the map that the
+            // authentication-type setter uses. With no type selected, the footer state is left
+            // unchanged.
             switch (EnterpriseAuthenticationTypeSelected)
             {
                 case "EAP-TLS":
@@ -1062,6 +1063,15 @@ namespace InstallerViewModel
                 case "EAP-PEAP-MS-CHAP-V2":
                     var peapMsChapV2List = BNCModelInitialization.GlobalSettingsProvider.EAPPEAPMSCHAPV2List.Where(a => a.Value == Constants.TrueString).Select(a => a.Key).ToList();
                     ValidaeControlsToEnableNext(peapMsChapV2List);
+                    break;
+                case "EAP-TTLS-PAP":
+                case "EAP-TTLS-CHAP":
+                case "EAP-PEAP-GTC":
+                case "EAP-PEAP-TLS":
+                case "EAP-FAST-PAC":
+                case "EAP-FAST-TLS":
+                    var otherList = BNCModelInitialization.GlobalSettingsProvider.AuthenticationTypeAndControls[EnterpriseAuthenticationTypeSelected].Where(a => a.Value == Constants.TrueString).Select(a => a.Key).ToList();
+                    ValidaeControlsToEnableNext(otherList);
                     break;
             }
         }

@@ -177,6 +177,11 @@ namespace InstallerViewModel.Tests
             Assert.Equal(string.Empty, settings.EnterpriseUserName);
             Assert.Equal(string.Empty, settings.EnterprisePassword);
             Assert.False(footer.IsNextEnabled);
+
+            settings.EnterpriseAuthenticationTypeSelected = "EAP-TTLS-PAP";
+            settings.EnterpriseUserName = "alice";
+            settings.EnterprisePassword = "corp-secret";
+            Assert.True(footer.IsNextEnabled);
         }
 
         [Fact]
@@ -274,15 +279,22 @@ namespace InstallerViewModel.Tests
         }
 
         [Fact]
-        public void ErrorScreen_UsbFailureDuringTheSystemCheck()
+        public void ErrorScreen_UsbFailureDuringTheSystemCheck_AfterTheConnectionErrorScreen()
         {
+            UsePrinter("printer", "stopsAnsweringIn", "AddPrinterFlow");
+            Assert.NotNull(new SelectYourPrinterModelViewModel(Root).PrinterSelected);
+            Run(() => new SettingUpPrinterViewModel(Root, Error));
+            Assert.Equal(Visibility.Collapsed, Error.ErrorMessage3Visibility);
             UsePrinter("printer", "stopsAnsweringIn", "USBWorkFlow");
 
-            Run(() => new SystemCheckViewModel(Root, Error));
+            var check = Run(() => new SystemCheckViewModel(Root, Error));
 
             Assert.Equal(Visibility.Visible, Root.ErrorViewVisibility);
+            Assert.False(Root.IsNextEnabled);
+            Assert.Equal(Visibility.Collapsed, check.ProgressSuccessImageVisibility);
             Assert.Equal(new[] {"Check_Printer_Status_Failed", "USB_Error_Header", "USB_Error_Message1", "USB_Error_Message2", "Click_Back_To_Try_Again"},
                 new[] {Error.ErrorHeadLine, Error.ErrorSubLine, Error.ErrorMessageLine1, Error.ErrorMessageLine2, Error.ErrorMessageLine3});
+            Assert.Equal(new[] {Visibility.Visible, Visibility.Visible}, new[] {Error.ErrorMessage2Visibility, Error.ErrorMessage3Visibility});
             Assert.Equal("USB_Error_Note", Error.ErrorNote);
             Assert.Equal(Visibility.Visible, Error.ErrorNoteVisibility);
             Assert.Equal(new[] {Constants.SystemCheckView, Constants.SystemCheckView}, new[] {Error.CurrentViewName, Error.NextViewName});

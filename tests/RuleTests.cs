@@ -69,15 +69,32 @@ namespace InstallerViewModel.Tests
         }
 
         [Fact]
-        public void SettingUpPrinter_DeviceFailure_ShowsTheConnectionErrorScreenUntilItWorksAgain()
+        public void SystemCheck_UnreadableAnswer_ShowsNoSuccess()
+        {
+            UsePrinter("printer", "firmware", "unknown");
+
+            var check = Run(() => new SystemCheckViewModel(Root, Error));
+
+            Assert.Equal(Visibility.Collapsed, check.ProgressSuccessImageVisibility);
+            Assert.False(check.GetButtonPanalObject().IsNextEnabled);
+        }
+
+        [Fact]
+        public void SettingUpPrinter_Failures_ShowNoSuccessAndTheDeviceFailureItsErrorScreenUntilItWorksAgain()
         {
             UsePrinter("printer", "stopsAnsweringIn", "AddPrinterFlow");
+            // With no printer chosen, the print system refuses to install a driver.
+            var noDriver = Run(() => new SettingUpPrinterViewModel(Root, Error));
+            Assert.Equal(Visibility.Collapsed, noDriver.ProgressSuccessImageVisibility);
+            Assert.False(noDriver.GetButtonPanalObject().IsNextEnabled);
             Assert.Equal("Syranex H300", new SelectYourPrinterModelViewModel(Root) {PrinterSelected = "Syranex H300"}.PrinterSelected);
 
-            Run(() => new SettingUpPrinterViewModel(Root, Error));
+            var setUp = Run(() => new SettingUpPrinterViewModel(Root, Error));
 
             Assert.Equal(Visibility.Visible, Root.ErrorViewVisibility);
             Assert.Equal("Connection_Error_Header", Error.ErrorSubLine);
+            Assert.Equal(Visibility.Collapsed, setUp.ProgressSuccessImageVisibility);
+            Assert.False(Root.IsNextEnabled);
             Assert.DoesNotContain(PrintSystem.Printers, printer => printer.Name == "Syranex H300");
 
             UsePrinter();
@@ -192,6 +209,7 @@ namespace InstallerViewModel.Tests
             Assert.Equal(Visibility.Visible, Root.ErrorViewVisibility);
             Assert.Equal(subLine, Error.ErrorSubLine);
             Assert.Equal(ssid == null, Root.IsNextClicked);
+            Assert.False(Root.IsNextEnabled);
         }
 
         [Fact]
@@ -200,6 +218,8 @@ namespace InstallerViewModel.Tests
             var footer = new InstallerRootFooterViewModel(Root);
             footer.EnableDisableButtons(true, false, true);
             Assert.Equal(new[] {true, true, false, false, true}, new[] {Root.IsBackEnabled, Root.IsBackVisible, Root.IsNextEnabled, Root.IsNextVisible, Root.IsCancelVisible});
+            footer.EnableDisableButtons(true, false, false);
+            Assert.False(Root.IsCancelVisible);
 
             footer.VisibilityOfButtons(Visibility.Collapsed, btnFinish: Visibility.Visible);
             Assert.True(Root.IsFinishEnabled);
