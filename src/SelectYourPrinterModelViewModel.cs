@@ -115,8 +115,7 @@ namespace InstallerViewModel
             {
                 // Only an exact, case-sensitive "Handheld" goes to the handheld list. Any other
                 // type goes to the benchtop list.
-                if (ls[5]
-                    .ToString(System.Globalization.CultureInfo.InvariantCulture) == "Handheld")
+                if (ls[5] == "Handheld")
                 {
                     HandheldPrintersList.Add(ls[1]);
                 }
@@ -130,7 +129,7 @@ namespace InstallerViewModel
             // the earlier choice. Otherwise the first row is used. An empty PrintersData throws
             // here.
             PrinterSelected = BNCModelInitialization.GlobalSettingsProvider.InstallPrinterName == null
-                ? PrintersList[0][1].ToString(System.Globalization.CultureInfo.InvariantCulture)
+                ? PrintersList[0][1]
                 : BNCModelInitialization.GlobalSettingsProvider.InstallPrinterName;
         }
 

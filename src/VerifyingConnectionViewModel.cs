@@ -367,7 +367,7 @@ namespace InstallerViewModel
                     {
                         // Done steps as a whole percentage, truncated: 3 of 8 gives 37.5, reported
                         // as 37.
-                        int workerProgress = (int)((float)progressValue / (float)progressProcessModel.ProgressValue * 100);
+                        int workerProgress = (int)((float)progressValue / progressProcessModel.ProgressValue * 100);
 
                         string userMessage =
                         string.Format(Constants.InProgressOf, progressValue, progressProcessModel.ProgressValue);

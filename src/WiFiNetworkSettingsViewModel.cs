@@ -1035,10 +1035,9 @@ namespace InstallerViewModel
         private string BrowseCertificateFile()
         {
             var folderBrowser = new OpenFileDialog {Filter = Constants.CertificateFilter};
-            DialogResult dResult = folderBrowser.ShowDialog();
             // Cancelling the dialog returns null. The text setters treat null the same as empty
             // through string.IsNullOrEmpty.
-            return dResult != DialogResult.OK ? null : folderBrowser.FileName;
+            return folderBrowser.ShowDialog() != DialogResult.OK ? null : folderBrowser.FileName;
         }
         /// <summary>
         ///     Method to validate all Components for enabling next button

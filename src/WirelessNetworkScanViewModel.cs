@@ -148,7 +148,7 @@ namespace InstallerViewModel
                 var helper = (ProgressProcessModel)e.Argument;
 
                 var result = 0;
-                foreach (var item in (IEnumerable<int>)helper)
+                foreach (var item in helper)
                 {
 
                     // Blocks this worker without taking further items until the halt flag clears.
@@ -268,16 +268,16 @@ namespace InstallerViewModel
                         // Unselected rows get their signal made negative by prefixing
                         // Constants.Hyphen, e.g. 45 becomes -45; values that already contain it
                         // are left alone.
-                        item.Signal = Convert.ToInt16(item.Signal.ToString(CultureInfo.InvariantCulture).Contains(Constants.Hyphen)
+                        item.Signal = item.Signal.ToString(CultureInfo.InvariantCulture).Contains(Constants.Hyphen)
                                     ? item.Signal
-                                    : Convert.ToInt16(Constants.Hyphen + item.Signal));
+                                    : Convert.ToInt16(Constants.Hyphen + item.Signal);
                     }
                     // A negative index, such as -1 from IndexOf, falls back to the first row.
                     var index = SelectedGridIndex < 0 ? 0 : SelectedGridIndex;
                     GridData[index].Privacy = GridData[index].Privacy == 1 ? 2 : GridData[index].Privacy;
                     // The selected row gets the hyphen stripped, e.g. -45 becomes 45, so the sign
                     // of Signal tells selected from unselected rows.
-                    GridData[index].Signal = Convert.ToInt16(GridData[index].Signal.ToString(CultureInfo.InvariantCulture).Contains(Constants.Hyphen) ? Convert.ToInt16(GridData[index].Signal.ToString(CultureInfo.InvariantCulture).Substring(1)) : GridData[index].Signal);
+                    GridData[index].Signal = GridData[index].Signal.ToString(CultureInfo.InvariantCulture).Contains(Constants.Hyphen) ? Convert.ToInt16(GridData[index].Signal.ToString(CultureInfo.InvariantCulture).Substring(1)) : GridData[index].Signal;
                     // Rows are added in WiFiScanList order, so the same index picks the matching
                     // dictionary.
                     BNCDataProvider.CurrentSelectedWiFiList = (Dictionary<string, string>)BNCDataProvider.WiFiScanList[index];
