@@ -854,7 +854,7 @@ namespace InstallerViewModel
             // The authentication type is set before the user name because its setter calls
             // MakeAllFieldsClear. Swapping these two lines would wipe the restored user name. If
             // nothing is saved, the first list entry is used, and an empty list would throw.
-            EnterpriseAuthenticationTypeSelected = string.IsNullOrEmpty(_enterpriseSavedData[Constants.EnterpriseAuthenticationTypeSelected]) ? EnterpriseAuthenticationTypeList[0] : _enterpriseSavedData["EnterpriseAuthenticationTypeSelected"];
+            EnterpriseAuthenticationTypeSelected = string.IsNullOrEmpty(_enterpriseSavedData[Constants.EnterpriseAuthenticationTypeSelected]) ? EnterpriseAuthenticationTypeList[0] : _enterpriseSavedData[Constants.EnterpriseAuthenticationTypeSelected];
             EnterpriseUserName = _enterpriseSavedData[Constants.EnterpriseUserName];
         }
 
@@ -873,8 +873,8 @@ namespace InstallerViewModel
                               };
             // This must stay ahead of the name and user-name assignments for the same reason:
             // changing the type clears every enterprise field.
-            EnterpriseAuthenticationTypeSelected = string.IsNullOrEmpty(_othersEnterpriseSavedData[Constants.EnterpriseAuthenticationTypeSelected]) ? EnterpriseAuthenticationTypeList[0] : _othersEnterpriseSavedData["EnterpriseAuthenticationTypeSelected"];
-            EnterpriseSecurityTypeSelected = string.IsNullOrEmpty(_othersEnterpriseSavedData[Constants.EnterpriseSecurityTypeSelected]) ? EnterpriseSecurityList[0] : _othersEnterpriseSavedData["EnterpriseSecurityTypeSelected"];
+            EnterpriseAuthenticationTypeSelected = string.IsNullOrEmpty(_othersEnterpriseSavedData[Constants.EnterpriseAuthenticationTypeSelected]) ? EnterpriseAuthenticationTypeList[0] : _othersEnterpriseSavedData[Constants.EnterpriseAuthenticationTypeSelected];
+            EnterpriseSecurityTypeSelected = string.IsNullOrEmpty(_othersEnterpriseSavedData[Constants.EnterpriseSecurityTypeSelected]) ? EnterpriseSecurityList[0] : _othersEnterpriseSavedData[Constants.EnterpriseSecurityTypeSelected];
             TxtOEnterpriseNWName = _othersEnterpriseSavedData[Constants.TxtOEnterpriseNWName];
             EnterpriseUserName = _othersEnterpriseSavedData[Constants.EnterpriseUserName];
         }
@@ -891,7 +891,7 @@ namespace InstallerViewModel
             _othersPersonalSavedData.Add(Constants.PersonalSecurityTypeSelected, BNCDataProvider.OtherPersonalSecurity == Constants.WEP64 ? Constants.WEPSpace64 : BNCDataProvider.OtherPersonalSecurity == Constants.WEP128 ? Constants.WEPSpace128 : BNCDataProvider.OtherPersonalSecurity);
             // The security type is restored before the network name because the name setter reads
             // PwdOPersonalNWPasskeyEnabled, which this setter updates.
-            PersonalSecurityTypeSelected = string.IsNullOrEmpty(_othersPersonalSavedData[Constants.PersonalSecurityTypeSelected]) ? PersonalSecurityTypesList[0] : _othersPersonalSavedData["PersonalSecurityTypeSelected"];
+            PersonalSecurityTypeSelected = string.IsNullOrEmpty(_othersPersonalSavedData[Constants.PersonalSecurityTypeSelected]) ? PersonalSecurityTypesList[0] : _othersPersonalSavedData[Constants.PersonalSecurityTypeSelected];
             TxtOPersonalNWName = _othersPersonalSavedData[Constants.TxtOPersonalNWName];
         }
 

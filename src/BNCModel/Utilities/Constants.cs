@@ -69,7 +69,7 @@ namespace BNCModel.Utilities
         public const string WEPSpace128 = "WEP 128";
 
         /// <summary>
-        /// Keys of the saved Wi-Fi settings; each equals its own name.
+        /// Keys of the saved Wi-Fi settings.
         /// </summary>
         public const string EnterpriseAuthenticationTypeSelected = "EnterpriseAuthenticationTypeSelected";
         public const string EnterpriseSecurityTypeSelected = "EnterpriseSecurityTypeSelected";
