@@ -111,17 +111,17 @@ namespace InstallerViewModel
         /// </summary>
         private void FillPrintersData()
         {
-            foreach (List<string> ls in PrintersList)
+            foreach (List<string> printer in PrintersList)
             {
                 // Only an exact, case-sensitive "Handheld" goes to the handheld list. Any other
                 // type goes to the benchtop list.
-                if (ls[5] == "Handheld")
+                if (printer[5] == "Handheld")
                 {
-                    HandheldPrintersList.Add(ls[1]);
+                    HandheldPrintersList.Add(printer[1]);
                 }
                 else
                 {
-                    BenchtopPrintersList.Add(ls[1]);
+                    BenchtopPrintersList.Add(printer[1]);
                 }
             }
 

@@ -367,7 +367,7 @@ namespace InstallerViewModel
                 // stored name while Next is disabled.
                 if (!string.IsNullOrEmpty(value))
                 {
-                    ValidationForPersonalNetworkData();
+                    ValidationForEnterpriseNetworkData();
                     BNCDataProvider.OtherEnterpriseSSID = value;
                 }
                 else _installerRootFooterViewModel.EnableDisableButtons(true, false, true);
@@ -386,7 +386,7 @@ namespace InstallerViewModel
                 _txtCirtificateAuthority = value;
                 NotifyPropertyChanged("TxtCirtificateAuthority");
                 BNCDataProvider.EntprCertificateAuthority = value;
-                ValidationForPersonalNetworkData();
+                ValidationForEnterpriseNetworkData();
             }
         }
 
@@ -417,7 +417,7 @@ namespace InstallerViewModel
                 _txtClientPrivateKey = value;
                 NotifyPropertyChanged("TxtClientPrivateKey");
                 BNCDataProvider.EntprClientPrivateKey = value;
-                ValidationForPersonalNetworkData();
+                ValidationForEnterpriseNetworkData();
             }
         }
 
@@ -432,7 +432,7 @@ namespace InstallerViewModel
             {
                 _enterpriseUserName = value;
                 NotifyPropertyChanged("EnterpriseUserName");
-                ValidationForPersonalNetworkData();
+                ValidationForEnterpriseNetworkData();
                 BNCDataProvider.EnterpriseUserName = value;
             }
         }
@@ -448,7 +448,7 @@ namespace InstallerViewModel
             {
                 _enterprisePassword = value;
                 NotifyPropertyChanged("EnterprisePassword");
-                ValidationForPersonalNetworkData();
+                ValidationForEnterpriseNetworkData();
                 // An empty value leaves the stored password unchanged. Clearing the box, including
                 // through MakeAllFieldsClear, does not erase what BNCDataProvider already holds.
                 BNCDataProvider.EnterprisePassword = string.IsNullOrEmpty(value)
@@ -468,7 +468,7 @@ namespace InstallerViewModel
             {
                 _enterprisePrivateKeyPasswordPassword = value;
                 NotifyPropertyChanged("EnterprisePrivateKeyPasswordPassword");
-                ValidationForPersonalNetworkData();
+                ValidationForEnterpriseNetworkData();
                 // As with EnterprisePassword, an empty value keeps the previously stored private
                 // key password.
                 BNCDataProvider.EnterprisePrivateKeyPassword = string.IsNullOrEmpty(value)
@@ -973,7 +973,7 @@ namespace InstallerViewModel
                 _isLoadedFirstTime = true;
                 ClientPrivateKeyEnabled = true;
             }
-            ValidationForPersonalNetworkData();
+            ValidationForEnterpriseNetworkData();
         }
 
         /// <summary>
@@ -1034,15 +1034,15 @@ namespace InstallerViewModel
         /// <returns></returns>
         private string BrowseCertificateFile()
         {
-            var folderBrowser = new OpenFileDialog {Filter = Constants.CertificateFilter};
+            var fileDialog = new OpenFileDialog {Filter = Constants.CertificateFilter};
             // Cancelling the dialog returns null. The text setters treat null the same as empty
             // through string.IsNullOrEmpty.
-            return folderBrowser.ShowDialog() != DialogResult.OK ? null : folderBrowser.FileName;
+            return fileDialog.ShowDialog() != DialogResult.OK ? null : fileDialog.FileName;
         }
         /// <summary>
         ///     Method to validate all Components for enabling next button
         /// </summary>
-        private void ValidationForPersonalNetworkData()
+        private void ValidationForEnterpriseNetworkData()
         {
             // Three types read their own list; the others read theirs from the map that the
             // authentication-type setter uses. With no type selected, the footer state is left

@@ -145,10 +145,10 @@ namespace InstallerViewModel
             try
             {
                 var worker = (BackgroundWorker)sender;
-                var helper = (ProgressProcessModel)e.Argument;
+                var progress = (ProgressProcessModel)e.Argument;
 
                 var result = 0;
-                foreach (var item in helper)
+                foreach (var item in progress)
                 {
 
                     // Blocks this worker without taking further items until the halt flag clears.
