@@ -319,7 +319,7 @@ namespace InstallerViewModel
         /// The headline follows the connection type, but the sub line and body text are the same
         /// for wired and wireless. The next view is always the address type selection.
         /// </summary>
-        internal void AquireNWAdressErrorScreen()
+        internal void AcquireNWAddressErrorScreen()
         {
             ErrorHeadLine = GlobalSettingsProvider.SelectedConfigType == "Wired"
                                 ? "Verifying_Ethernet_Connection_Failed"

@@ -30,7 +30,7 @@ namespace InstallerViewModel
             // value. All enable flags start true.
             _isInstallButtonVisible = Visibility.Collapsed;
             _isFinishButtonVisible = Visibility.Collapsed;
-            _cmdClose = new RelayCommand(OnClickCancelAdFinish);
+            _cmdClose = new RelayCommand(OnClickCancelAndFinish);
         }
 
         public ICommand CommandClose
@@ -161,7 +161,7 @@ namespace InstallerViewModel
             IsBackVisible = btnBack;
         }
 
-        private void OnClickCancelAdFinish()
+        private void OnClickCancelAndFinish()
         {
             // Aborts the thread running the command, raising ThreadAbortException on it.
             Thread.CurrentThread.Abort();

@@ -50,7 +50,7 @@ namespace InstallerViewModel
         #region Constructor
 
         /// <summary>
-        /// Initializes a new instance of the SettingUpPrinterModelViewModel class.
+        /// Initializes a new instance of the SettingUpPrinterViewModel class.
         /// </summary>
         /// <param name="installerRootViewModel">InstallerRootViewModel instance</param>
         public SettingUpPrinterViewModel(InstallerRootViewModel installerRootViewModel, ErrorViewModel errorViewModel)

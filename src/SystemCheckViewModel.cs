@@ -44,7 +44,7 @@ namespace InstallerViewModel
         #region Constructor
 
         /// <summary>
-        /// Initializes a new instance of the SystemCheckModelViewModel class.
+        /// Initializes a new instance of the SystemCheckViewModel class.
         /// </summary>
         /// <param name="installerRootViewModel">InstallerRootViewModel instance</param>
         public SystemCheckViewModel(InstallerRootViewModel installerRootViewModel, ErrorViewModel errorViewModel)

@@ -412,7 +412,7 @@ namespace InstallerViewModel
 
                             _installerRootViewModel.VisibilityOfViews(
                                 System.Windows.Visibility.Collapsed, System.Windows.Visibility.Visible);
-                            _errorViewModel.AquireNWAdressErrorScreen();
+                            _errorViewModel.AcquireNWAddressErrorScreen();
                             e.Cancel = true;
                             break;
                         }

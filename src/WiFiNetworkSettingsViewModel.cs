@@ -108,7 +108,7 @@ namespace InstallerViewModel
         {
             _installerRootViewModel = installerRootViewModel;
             // FocusChange is still null while the constructor runs, since the view can only assign
-            // it afterwards. This flag makes CheckForNeworkType skip the Invoke calls during
+            // it afterwards. This flag makes CheckForNetworkType skip the Invoke calls during
             // construction.
             _isLoadingFirstTime = true;
             _installerRootFooterViewModel = new InstallerRootFooterViewModel(_installerRootViewModel);
@@ -116,7 +116,7 @@ namespace InstallerViewModel
             // Next, the middle flag, starts disabled until the entries on the displayed grid pass
             // validation.
             _installerRootFooterViewModel.EnableDisableButtons(true, false, true);
-            // This must run before CheckForNeworkType. Setting
+            // This must run before CheckForNetworkType. Setting
             // EnterpriseAuthenticationTypeSelected looks the type up in the map that this call
             // publishes to GlobalSettingsProvider.
             AuthenticationTypeAndControls();
@@ -125,11 +125,11 @@ namespace InstallerViewModel
             _cmdCertificateAuthority = new RelayCommand(OnClickCertificateAuthorityBrowse);
             _cmdOtherPersonal = new RelayCommand(OnClickOtherPersonal);
             _cmdOtherEnterprise = new RelayCommand(OnClickOtherEnterprise);
-            // The validator must exist before CheckForNeworkType, because the personal setters it
+            // The validator must exist before CheckForNetworkType, because the personal setters it
             // reaches call _bncWiFiSecurityValidator.
             _bncWiFiSecurityValidator = new BNCWiFiSecurityValidator();
             LoadAllControlsInDefaultMode();
-            CheckForNeworkType();
+            CheckForNetworkType();
             _installerRootViewModel.FillDefaultValuesForIPFields();
         }
 
@@ -781,7 +781,7 @@ namespace InstallerViewModel
         /// Checking for type of Network (Personal, Enterprise, Other) in order to display the data in screen.
         /// </summary>
 
-        private void CheckForNeworkType()
+        private void CheckForNetworkType()
         {
             // The Enterprise radio button is enabled only when the firmware version is at least
             // 1.48.
@@ -835,7 +835,7 @@ namespace InstallerViewModel
                     if (!_isLoadingFirstTime) FocusChange.Invoke(Constants.OthersEnterprise);
                 }
             }
-            // From here on, CheckForNeworkType moves focus to the grid it shows.
+            // From here on, CheckForNetworkType moves focus to the grid it shows.
             _isLoadingFirstTime = false;
         }
 
@@ -912,7 +912,7 @@ namespace InstallerViewModel
         /// </summary>
         private void LoadAllControlsInDefaultMode()
         {
-            // This default shows the Other grid. CheckForNeworkType then replaces it with the grid
+            // This default shows the Other grid. CheckForNetworkType then replaces it with the grid
             // matching the saved network type.
             GrdPersonalNetworkVisibility = Visibility.Collapsed;
             GrdEnterpriseNetworkVisibility = Visibility.Collapsed;
@@ -1053,15 +1053,15 @@ namespace InstallerViewModel
                     // Only keys whose value equals Constants.TrueString are treated as required.
                     // Other values, such as "Optional", are not checked.
                     var tlsList = BNCModelInitialization.GlobalSettingsProvider.EAPTLSList.Where(a => a.Value == Constants.TrueString).Select(a => a.Key).ToList();
-                    ValidaeControlsToEnableNext(tlsList);
+                    ValidateControlsToEnableNext(tlsList);
                     break;
                 case "EAP-TTLS-MS-CHAP-V2":
                     var ttlsMsCHapV2List = BNCModelInitialization.GlobalSettingsProvider.EAPTTLSMSCHAPV2List.Where(a => a.Value == Constants.TrueString).Select(a => a.Key).ToList();
-                    ValidaeControlsToEnableNext(ttlsMsCHapV2List);
+                    ValidateControlsToEnableNext(ttlsMsCHapV2List);
                     break;
                 case "EAP-PEAP-MS-CHAP-V2":
                     var peapMsChapV2List = BNCModelInitialization.GlobalSettingsProvider.EAPPEAPMSCHAPV2List.Where(a => a.Value == Constants.TrueString).Select(a => a.Key).ToList();
-                    ValidaeControlsToEnableNext(peapMsChapV2List);
+                    ValidateControlsToEnableNext(peapMsChapV2List);
                     break;
                 case "EAP-TTLS-PAP":
                 case "EAP-TTLS-CHAP":
@@ -1070,7 +1070,7 @@ namespace InstallerViewModel
                 case "EAP-FAST-PAC":
                 case "EAP-FAST-TLS":
                     var otherList = BNCModelInitialization.GlobalSettingsProvider.AuthenticationTypeAndControls[EnterpriseAuthenticationTypeSelected].Where(a => a.Value == Constants.TrueString).Select(a => a.Key).ToList();
-                    ValidaeControlsToEnableNext(otherList);
+                    ValidateControlsToEnableNext(otherList);
                     break;
             }
         }
@@ -1079,7 +1079,7 @@ namespace InstallerViewModel
         /// Getting the components we need to check to enable next button on selected Authentication type
         /// </summary>
         /// <param name="controls"></param>
-        private void ValidaeControlsToEnableNext(List<string> controls)
+        private void ValidateControlsToEnableNext(List<string> controls)
         {
             // For a manually named enterprise network, an empty name keeps Next disabled before
             // any field is checked.
@@ -1203,7 +1203,7 @@ namespace InstallerViewModel
         public string GetCurrentGridToDisplay()
         {
             // This is always one of Constants.Personal, Enterprise, OthersPersonal or
-            // OthersEnterprise, because the constructor runs CheckForNeworkType.
+            // OthersEnterprise, because the constructor runs CheckForNetworkType.
             return _currentGrid;
         }
 
