@@ -11,7 +11,8 @@ using Xunit;
 namespace InstallerViewModel.Tests
 {
     /// <summary>
-    /// One test a job of shared/JOBS.md, through the screens as the start joins them.
+    /// One test for each thing a user does in the wizard, through the screens as the start joins
+    /// them.
     /// </summary>
     public class JobTests : WizardTest
     {
