@@ -223,11 +223,11 @@ namespace InstallerViewModel
                     foreach (Dictionary<string, string> item in BNCDataProvider.WiFiScanList)
                     {
                         var datas = new ArrayList();
-                        var priva=item["Privacy"];
+                        var privacyText=item["Privacy"];
                         short privacy;
                         // A privacy value that does not parse as a short is shown as 0.
-                        if(short.TryParse(priva,out privacy))
-                            datas.Add(priva);
+                        if(short.TryParse(privacyText,out privacy))
+                            datas.Add(privacyText);
                         else
                             datas.Add(0);
                         datas.Add(item["SSID"]);
